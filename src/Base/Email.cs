@@ -93,6 +93,8 @@ namespace NorsaTor.Base
                         Cards.RemoveAt(i);
                     }
                 }
+                // the codes taken go to this order, so they are not taken again.
+                ChargeCard.UpdateUsed(MessageReceiver.ToString(';'), OrderNo, Cards.Select(c => c.Id).ToList());
                 // This is a warning only and does not stop delivery. It shows when the unused
                 // total is below the account threshold and software inventory notices are on.
                 if (TotalUnUsedCount < dp._UC_AccountMain.Account.NoticeMinimumNumberOfInventory

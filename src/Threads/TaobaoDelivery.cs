@@ -14,6 +14,7 @@ using Top.Api.Request;
 using Top.Api.Util;
 using NorsaTor.UserControls;
 using NorsaTor.Base;
+using Email = NorsaTor.Base.Email;
 
 namespace NorsaTor.Threads
 {

@@ -564,7 +564,7 @@ namespace NorsaTor.UserControls {
 
         //快捷点击
 
-        void btnEmailInformSet_Click(object sender, EventArgs e) {
+        public void btnEmailInformSet_Click(object sender, EventArgs e) {
             Forms.Inform.Form_EmailSet fEmailSet = new Forms.Inform.Form_EmailSet(Account);
             //将窗口置于程序顶层
             if (this.ParentForm.TopMost) {

@@ -1,0 +1,34 @@
+using System;
+using System.Configuration;
+
+namespace PRIDEZO.Common
+{
+    /// <summary>
+    /// Reads and writes the appSettings of the running program's config file.
+    /// </summary>
+    public static class Config
+    {
+        /// <summary>
+        /// get the setting, "" when it is not set.
+        /// </summary>
+        public static string GetConfig(string key)
+        {
+            return ConfigurationManager.AppSettings[key] ?? "";
+        }
+
+        /// <summary>
+        /// write the setting into the config file and reload it.
+        /// </summary>
+        public static void SetConfig(string key, string value)
+        {
+            ExeConfigurationFileMap map = new ExeConfigurationFileMap() { ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
+            Configuration config = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
+            if (config.AppSettings.Settings[key] == null)
+                config.AppSettings.Settings.Add(key, value);
+            else
+                config.AppSettings.Settings[key].Value = value;
+            config.Save(ConfigurationSaveMode.Modified);
+            ConfigurationManager.RefreshSection("appSettings");
+        }
+    }
+}
