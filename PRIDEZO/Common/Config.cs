@@ -13,7 +13,15 @@ namespace PRIDEZO.Common
         /// </summary>
         public static string GetConfig(string key)
         {
-            return ConfigurationManager.AppSettings[key] ?? "";
+            KeyValueConfigurationElement setting = Open().AppSettings.Settings[key];
+            return setting == null ? "" : setting.Value;
+        }
+
+        // the file is read anew each time, so a setting written by SetConfig is read back at once.
+        static Configuration Open()
+        {
+            ExeConfigurationFileMap map = new ExeConfigurationFileMap() { ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
+            return ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
         }
 
         /// <summary>
@@ -21,14 +29,12 @@ namespace PRIDEZO.Common
         /// </summary>
         public static void SetConfig(string key, string value)
         {
-            ExeConfigurationFileMap map = new ExeConfigurationFileMap() { ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
-            Configuration config = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
+            Configuration config = Open();
             if (config.AppSettings.Settings[key] == null)
                 config.AppSettings.Settings.Add(key, value);
             else
                 config.AppSettings.Settings[key].Value = value;
             config.Save(ConfigurationSaveMode.Modified);
-            ConfigurationManager.RefreshSection("appSettings");
         }
     }
 }
