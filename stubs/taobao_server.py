@@ -87,7 +87,7 @@ class Taobao:
         if trade is None:
             return error(15, "Remote service error", "isv.trade-not-exist", "交易不存在")
         keys = ["tid", "buyer_nick", "status", "buyer_alipay_no", "buyer_email", "buyer_message"]
-        return to_xml("trade_fullinfo_get_response", {"trade": {k: trade[k] for k in keys if k in trade}})
+        return to_xml("trade_fullinfo_get_response", {"trade": {k: trade.get(k, "") for k in keys}})
 
     def traderate_add(self, p, trades):
         trade = self.find(p, trades)

@@ -24,9 +24,11 @@ namespace NorsaTor.Tests
         protected readonly string Dir = Path.Combine(Path.GetTempPath(), "norsator-" + Guid.NewGuid().ToString("N"));
         readonly List<Process> servers = new List<Process>();
         protected MainForm Main;
-        /// <summary>the texts of the message boxes that came up and were closed.</summary>
+        /// <summary>the texts of the windows that came up and were closed.</summary>
         protected readonly List<string> MessageBoxes = new List<string>();
         readonly System.Windows.Forms.Timer closer;
+        /// <summary>the kinds of window that are answered OK and closed as they come up.</summary>
+        protected readonly List<string> CloseForms = new List<string> { "MessageBox" };
 
         protected TestBase()
         {
@@ -36,9 +38,10 @@ namespace NorsaTor.Tests
             closer = new System.Windows.Forms.Timer() { Interval = 200 };
             closer.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => CloseForms.Any(f.GetType().Name.Contains)).ToList())
                 {
-                    MessageBoxes.Add(string.Join(" ", f.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f))));
+                    f.DialogResult = DialogResult.OK;
+                    MessageBoxes.Add(string.Join(" ", f.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f))) + f.Text);
                     f.Close();
                 }
             };
