@@ -181,6 +181,44 @@ namespace NorsaTor.Tests
             Application.OpenForms.OfType<Form_ShowWangWang>().Single().Close();
         }
 
+        [Fact]
+        public void AutomaticRatingRatesEachFinishedTradeOnceWithTheSetTypeAndText()
+        {
+            int id = AddAccount("seller1", 1);
+            StartTaobao(
+                Trade(2001, "buyerA", "TRADE_FINISHED", Order("虚拟卡", 1)),
+                Trade(2002, "buyerB", "TRADE_FINISHED", Order("虚拟卡", 1)),
+                Trade(2003, "buyerC", "WAIT_BUYER_CONFIRM_GOODS", Order("虚拟卡", 1)),
+                Trade(2001, "buyerA", "TRADE_FINISHED", Order("虚拟卡", 1)));
+            UC_AccountMain panel = LoggedInPanel(id);
+            Find<Button>(panel, "btnAutoEvaluate").PerformClick();
+            Assert.Contains(MessageBoxes, m => m.Contains("您还没有设置自动评价方式"));
+            Assert.Equal("False", Find<Button>(panel, "btnAutoEvaluate").Tag);
+
+            Find<Button>(panel, "btnAutoEvaluate_Config").PerformClick();
+            Form_EvaluateSet set = Application.OpenForms.OfType<Form_EvaluateSet>().Single();
+            Find<ComboBox>(set, "cbEvaluateType").SelectedIndex = 1;
+            Find<TextBox>(set, "txtEvaluateContent").Text = "谢谢惠顾";
+            Find<TextBox>(set, "txtScanUnEvaluateOrderCycle").Text = "4";
+            Find<Button>(set, "btnSave").PerformClick();
+            Assert.Contains(MessageBoxes, m => m.Contains("5 至 7200"));
+            Assert.Null(panel.Account.EvaluateType);
+            Find<TextBox>(set, "txtScanUnEvaluateOrderCycle").Text = "5";
+            Find<Button>(set, "btnSave").PerformClick();
+            Assert.Equal(2L, DbHelper.ExecuteScalar("SELECT EvaluateType FROM Account WHERE Id=@p0", id));
+
+            Find<Button>(panel, "btnAutoEvaluate").PerformClick();
+            Assert.True(Pump(() => Logs(id).Count(l => l.StartsWith("检测到")) >= 3, 30000), string.Join("\n", Logs(id)));
+            Find<Button>(panel, "btnAutoEvaluate").PerformClick();
+            Assert.Null(typeof(UC_AccountMain).GetField("timerEnvalute", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel));
+
+            string rated = File.ReadAllText(data);
+            Assert.Equal(2, rated.Split(new[] { "\"result\": \"neutral\"" }, StringSplitOptions.None).Length - 1);
+            Assert.Equal(2, rated.Split(new[] { "\"content\": \"谢谢惠顾\"" }, StringSplitOptions.None).Length - 1);
+            Assert.Equal(2, Logs(id).Count(l => l.StartsWith("评价成功")));
+            Assert.Single(Logs(id), l => l.StartsWith("评价失败"));
+        }
+
         public override void Dispose()
         {
             smtp.Stop();
