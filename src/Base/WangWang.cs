@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Net;
-using System.Text;
 using System.Windows.Forms;
 using PRIDEZO.Entity;
 using PRIDEZO.Common;

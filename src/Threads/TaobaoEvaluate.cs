@@ -8,7 +8,6 @@ using PRIDEZO.Entity;
 using PRIDEZO.Common;
 using Top.Api;
 using Top.Api.Request;
-using Top.Api.Response;
 using NorsaTor.Params;
 
 namespace NorsaTor.Threads
