@@ -137,6 +137,32 @@ namespace NorsaTor.Tests
         }
 
         [Fact]
+        public void EmailAloneMarksTheCodesItSendsSoTheNextOrderGetsOthers()
+        {
+            int id = AddAccount("seller1", 1);
+            AddProduct(id, "虚拟卡", true, 2);
+            Account account = new Account().DataTableToEntity(DbHelper.GetDataTable("SELECT * FROM Account WHERE Id=@p0", id))[0];
+            account.ChatToolDelivery = false;
+            account.AccountEmailDelivery = true;
+            account.Inform_SenderEmail = "shop@example.com";
+            account.Inform_SenderSMTPServerUrl = "127.0.0.1:2525";
+            account.Save();
+            StartTaobao(
+                Trade(1001, "buyerA", "WAIT_SELLER_SEND_GOODS", Order("虚拟卡", 1), ", \"buyer_email\": \"a@example.com\""),
+                Trade(1002, "buyerB", "WAIT_SELLER_SEND_GOODS", Order("虚拟卡", 1), ", \"buyer_email\": \"b@example.com\""));
+            UC_AccountMain panel = LoggedInPanel(id);
+            Find<Button>(panel, "btnAutoSend").PerformClick();
+            Assert.True(Pump(() => smtp.ReceivedEmailCount >= 2, 30000), string.Join("\n", Logs(id)));
+            Find<Button>(panel, "btnAutoSend").PerformClick();
+
+            var used = new ChargeCard().DataTableToEntity(DbHelper.GetDataTable("SELECT * FROM ChargeCard WHERE IsUsed=1 ORDER BY Id"));
+            Assert.Equal(new[] { "1001", "1002" }, used.Select(c => c.OrderNo));
+            Assert.Contains(used[0].CardNo, smtp.ReceivedEmail.Single(m => m.ToAddresses[0].Address == "a@example.com").MessageParts[0].BodyData);
+            Assert.Contains(used[1].CardNo, smtp.ReceivedEmail.Single(m => m.ToAddresses[0].Address == "b@example.com").MessageParts[0].BodyData);
+            Assert.False(File.Exists(chat));
+        }
+
+        [Fact]
         public void StockShortageIsLoggedAndHandsOutNoCodes()
         {
             int id = AddAccount("seller1", 1);
