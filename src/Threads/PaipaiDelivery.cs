@@ -375,7 +375,7 @@ namespace NorsaTor.Threads
                                         String cc = null;
                                         foreach (ChargeCard card in cards)
                                         {
-                                            cc += card.OrderNo + ";";
+                                            cc += card.CardNo + ";";
                                         }
                                         m = String.Format("更新卡密状态失败，订单编号：{0}  卡号：{1}", OrderNo, cc);
                                         AppendLog(m, null);
