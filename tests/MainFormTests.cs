@@ -40,7 +40,7 @@ namespace NorsaTor.Tests
             Find<TextBox>(panel, "txtScanUnDeliveryOrderCycle").Text = "4";
             panel.GetType().GetMethod("txtScanUnDeliveryOrderCycle_Leave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(panel, new object[] { null, null });
             Assert.Contains(MessageBoxes, m => m.Contains("5 至 7200"));
-            Assert.Equal(30, new Account().DataTableToEntity(DbHelper.GetDataTable("SELECT * FROM Account WHERE Id=@p0", id))[0].ScanUnDeliveryOrderCycle);
+            Assert.Equal(30, LoadAccount(id).ScanUnDeliveryOrderCycle);
         }
 
         [Fact]

@@ -135,7 +135,7 @@ namespace NorsaTor.Tests
             Find<CheckBox>(set, "cbCopyToMe").Checked = true;
             Find<Button>(set, "btnSave").PerformClick();
 
-            Account saved = new Account().DataTableToEntity(DbHelper.GetDataTable("SELECT * FROM Account WHERE Id=@p0", id))[0];
+            Account saved = LoadAccount(id);
             Assert.Equal("127.0.0.1:2525", saved.Inform_SenderSMTPServerUrl);
             Assert.Equal("me@example.com", saved.Email);
             Assert.True(saved.Inform_CopyToMe);

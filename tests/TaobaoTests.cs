@@ -31,7 +31,7 @@ namespace NorsaTor.Tests
         void StartTaobao(params string[] trades)
         {
             data = WriteData("taobao.json", ("{\"apps\": [{\"app_key\": \"key1\", \"app_secret\": \"secret1\"}], \"sellers\": [{\"nick\": \"seller1\", \"password\": \"pw1\", \"session\": \"sess1\"}], \"trades\": ["
-                + string.Join(",", trades).Replace("seller1", seller) + "]}").Replace("seller1", seller));
+                + string.Join(",", trades) + "]}").Replace("seller1", seller));
             StartServer(8091, "taobao_server.py", data);
             chat = Path.Combine(Dir, "chat.jsonl");
             StartServer(8093, "wangwang_server.py", "seller1", chat);
@@ -95,7 +95,7 @@ namespace NorsaTor.Tests
             Product card = AddProduct(id, "虚拟卡", true, 3);
             Product box = AddProduct(id, "实物卡", false, 3);
             new BlackList() { AccountId = id, Buyer = "badguy" }.Save();
-            Account account = new Account().DataTableToEntity(DbHelper.GetDataTable("SELECT * FROM Account WHERE Id=@p0", id))[0];
+            Account account = LoadAccount(id);
             account.AccountEmailDelivery = account.MessageBoxEmailDelivery = account.Inform_CopyToMe = true;
             account.Email = "me@example.com";
             account.Inform_SenderEmail = "shop@example.com";
@@ -141,7 +141,7 @@ namespace NorsaTor.Tests
         {
             int id = AddAccount("seller1", 1);
             AddProduct(id, "虚拟卡", true, 2);
-            Account account = new Account().DataTableToEntity(DbHelper.GetDataTable("SELECT * FROM Account WHERE Id=@p0", id))[0];
+            Account account = LoadAccount(id);
             account.ChatToolDelivery = false;
             account.AccountEmailDelivery = true;
             account.Inform_SenderEmail = "shop@example.com";

@@ -66,6 +66,11 @@ namespace NorsaTor.Tests
                 ChatToolDelivery = true, RemarkDelivery = true, NoticeMinimumNumberOfInventory = 3 }.Save();
         }
 
+        protected static Account LoadAccount(int id)
+        {
+            return new Account().DataTableToEntity(DbHelper.GetDataTable("SELECT * FROM Account WHERE Id=@p0", id))[0];
+        }
+
         protected Product AddProduct(int accountId, string fullName, bool isVirtual, int cards)
         {
             Product p = new Product() { AccountId = accountId, ProductName = fullName, ProductFullName = fullName, ProductRemark = "使用说明", IsSendCard = true, IsVirtual = isVirtual, MaxBuyLimit = 2 };

@@ -25,7 +25,7 @@ namespace PRIDEZO.Common
         }
 
         /// <summary>
-        /// write the setting into the config file and reload it.
+        /// write the setting into the config file; GetConfig reads it back at once.
         /// </summary>
         public static void SetConfig(string key, string value)
         {
