@@ -50,8 +50,7 @@ CREATE TABLE ChargeCard (
     CardPassword TEXT NOT NULL,
     IsUsed INTEGER NOT NULL DEFAULT 0,
     Buyer TEXT,
-    OrderNo TEXT,
-    UsedTime DATETIME
+    OrderNo TEXT
 );
 CREATE TABLE BlackList (
     Id INTEGER PRIMARY KEY AUTOINCREMENT,

@@ -51,6 +51,7 @@ namespace NorsaTor.Tests
             new BlackList() { AccountId = id, Buyer = "66666" }.Save();
             panel.Account.Inform_SenderEmail = "shop@example.com";
             panel.Account.Inform_SenderSMTPServerUrl = "127.0.0.1:2525";
+            panel.Account.ScanUnDeliveryOrderCycle = 600;
             panel.Account.Save();
             Assert.True(Find<GroupBox>(panel, "groupBox_Delivery").Enabled);
             Find<CheckBox>(panel, "cbAccountEmailSend").Checked = true;

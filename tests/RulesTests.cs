@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using PRIDEZO.Entity;
 using Xunit;
@@ -8,7 +7,7 @@ namespace NorsaTor.Tests
     public class RulesTests : TestBase
     {
         [Fact]
-        public void ListsAreFilteredPagedAndCountedAndTakeNoColumnNameFromOutside()
+        public void ListsAreFilteredPagedAndCounted()
         {
             int id = AddAccount("seller1", 1);
             int other = AddAccount("seller2", 1);
@@ -17,17 +16,9 @@ namespace NorsaTor.Tests
             Product rEntity = new Product();
             int total = 0;
             var byAccount = new List<EntityBase.Filter> { new EntityBase.Filter() { FilterParam1 = "AccountId", FilterParam2 = "=", FilterParam3 = id.ToString(), FilterParam4 = "" } };
-            Assert.Equal(new[] { "宝贝2" }, rEntity.DataTableToEntity(rEntity.GetList(byAccount, "ProductName DESC", 1, 1, out total)).ConvertAll(p => p.ProductName));
+            Assert.Equal(new[] { "宝贝0" }, rEntity.DataTableToEntity(rEntity.GetList(byAccount, null, 1, 1, out total)).ConvertAll(p => p.ProductName));
             Assert.Equal(3, total);
-            Assert.Equal(new[] { "宝贝1" }, rEntity.DataTableToEntity(rEntity.GetList(byAccount, "ProductName DESC", 2, 1, out total)).ConvertAll(p => p.ProductName));
-
-            var either = new List<EntityBase.Filter> {
-                new EntityBase.Filter() { FilterParam1 = "ProductName", FilterParam2 = "=", FilterParam3 = "宝贝0", FilterParam4 = "OR" },
-                new EntityBase.Filter() { FilterParam1 = "ProductName", FilterParam2 = "=", FilterParam3 = "宝贝4", FilterParam4 = "" } };
-            Assert.Equal(2, rEntity.GetList(either, null, 1, 10, out total).Rows.Count);
-
-            byAccount[0].FilterParam1 = "AccountId=1 OR 1";
-            Assert.Throws<ArgumentException>(() => rEntity.GetList(byAccount, null, 1, 10, out total));
+            Assert.Equal(new[] { "宝贝1" }, rEntity.DataTableToEntity(rEntity.GetList(byAccount, null, 2, 1, out total)).ConvertAll(p => p.ProductName));
         }
 
         [Fact]

@@ -98,6 +98,7 @@ namespace NorsaTor.Tests
             Account account = LoadAccount(id);
             account.AccountEmailDelivery = account.MessageBoxEmailDelivery = account.Inform_CopyToMe = true;
             account.Email = "me@example.com";
+            account.ScanUnDeliveryOrderCycle = 600;
             account.Inform_SenderEmail = "shop@example.com";
             account.Inform_SenderSMTPServerUrl = "127.0.0.1:2525";
             account.Save();

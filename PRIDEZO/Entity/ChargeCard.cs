@@ -15,7 +15,6 @@ namespace PRIDEZO.Entity
         public bool IsUsed { get; set; }
         public string Buyer { get; set; }
         public string OrderNo { get; set; }
-        public DateTime? UsedTime { get; set; }
 
         /// <summary>
         /// the codes already given to the order; false when there are none.
@@ -41,11 +40,9 @@ namespace PRIDEZO.Entity
         /// </summary>
         public static bool UpdateUsed(string Buyer, string OrderNo, List<int> Ids)
         {
-            if (Ids.Count == 0)
-                return true;
-            string ids = string.Join(",", Ids.Select((id, i) => "@p" + (i + 3)));
-            object[] args = new object[] { Buyer, OrderNo, DateTime.Now }.Concat(Ids.Cast<object>()).ToArray();
-            return DbHelper.ExecuteNonQuery("UPDATE ChargeCard SET IsUsed=1, Buyer=@p0, OrderNo=@p1, UsedTime=@p2 WHERE IsUsed=0 AND Id IN (" + ids + ")", args) == Ids.Count;
+            string ids = string.Join(",", Ids.Select((id, i) => "@p" + (i + 2)));
+            object[] args = new object[] { Buyer, OrderNo }.Concat(Ids.Cast<object>()).ToArray();
+            return DbHelper.ExecuteNonQuery("UPDATE ChargeCard SET IsUsed=1, Buyer=@p0, OrderNo=@p1 WHERE IsUsed=0 AND Id IN (" + ids + ")", args) == Ids.Count;
         }
 
         public override string ToString()

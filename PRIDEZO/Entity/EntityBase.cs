@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
-using System.Text.RegularExpressions;
 
 namespace PRIDEZO.Entity
 {
@@ -13,7 +12,7 @@ namespace PRIDEZO.Entity
     public abstract class EntityBase
     {
         /// <summary>
-        /// one condition of GetList: column, operator, value and the joiner to the next condition ("" is AND).
+        /// one condition of GetList: column, operator and value; the conditions are joined with AND.
         /// </summary>
         public class Filter
         {
@@ -22,8 +21,6 @@ namespace PRIDEZO.Entity
             public string FilterParam3 { get; set; }
             public string FilterParam4 { get; set; }
         }
-
-        static readonly string[] Operators = { "=", "<>", "<", ">", "<=", ">=", "LIKE" };
 
         public int Id { get; set; }
 
@@ -37,16 +34,8 @@ namespace PRIDEZO.Entity
             get { return GetType().GetProperties().Where(p => p.CanWrite && p.Name != "Id"); }
         }
 
-        // column names and operators are written into the sql, so only plain names and known operators pass.
-        static string CheckName(string name)
-        {
-            if (name == null || !Regex.IsMatch(name, @"^\w+$"))
-                throw new ArgumentException("invalid column name: " + name);
-            return name;
-        }
-
         /// <summary>
-        /// a page of the rows that pass the filters, in the order given ("Column" or "Column DESC"), and the count of all those rows.
+        /// a page of the rows that pass the filters, in the order given, and the count of all those rows.
         /// </summary>
         public DataTable GetList(List<Filter> filters, string order, int pageIndex, int pageSize, out int totalCount)
         {
@@ -55,22 +44,12 @@ namespace PRIDEZO.Entity
             for (int i = 0; filters != null && i < filters.Count; i++)
             {
                 Filter f = filters[i];
-                string op = (f.FilterParam2 ?? "").Trim().ToUpper();
-                if (!Operators.Contains(op))
-                    throw new ArgumentException("invalid operator: " + f.FilterParam2);
-                if (i > 0)
-                    where += string.Equals(filters[i - 1].FilterParam4, "OR", StringComparison.OrdinalIgnoreCase) ? " OR " : " AND ";
-                where += CheckName(f.FilterParam1) + " " + op + " @p" + args.Count;
+                where += (i > 0 ? " AND " : "") + f.FilterParam1 + " " + f.FilterParam2 + " @p" + args.Count;
                 args.Add(f.FilterParam3);
             }
             if (where != "")
                 where = " WHERE " + where;
-            string orderBy = " ORDER BY Id";
-            if (!string.IsNullOrEmpty(order))
-            {
-                string[] parts = order.Trim().Split(' ');
-                orderBy = " ORDER BY " + CheckName(parts[0]) + (parts.Length > 1 && parts[1].ToUpper() == "DESC" ? " DESC" : "");
-            }
+            string orderBy = " ORDER BY " + (string.IsNullOrEmpty(order) ? "Id" : order);
             totalCount = Convert.ToInt32(DbHelper.ExecuteScalar("SELECT COUNT(*) FROM " + TableName + where, args.ToArray()));
             args.Add(pageSize);
             args.Add((pageIndex - 1) * pageSize);
@@ -136,7 +115,7 @@ namespace PRIDEZO.Entity
         /// </summary>
         public bool Update(string column, object value)
         {
-            return DbHelper.ExecuteNonQuery("UPDATE " + TableName + " SET " + CheckName(column) + "=@p0 WHERE Id=@p1", value, Id) == 1;
+            return DbHelper.ExecuteNonQuery("UPDATE " + TableName + " SET " + column + "=@p0 WHERE Id=@p1", value, Id) == 1;
         }
 
         public bool Delete()
