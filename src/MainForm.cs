@@ -130,6 +130,12 @@ namespace NorsaTor
                 (tabAccounts.SelectedTab.Controls[0] as UC_AccountMain).btnEmailInformSet_Click(sender, e);
         }
 
+        private void menuProductList_Click(object sender, EventArgs e)
+        {
+            if (tabAccounts.SelectedTab != null)
+                (tabAccounts.SelectedTab.Controls[0] as UC_AccountMain).btnProductList_Click(sender, e);
+        }
+
         #region 设计器生成的代码
 
         private System.ComponentModel.IContainer components = null;
@@ -137,6 +143,8 @@ namespace NorsaTor
         private ToolStripMenuItem menuOption;
         private ToolStripMenuItem menuMainSet;
         private ToolStripMenuItem menuEmailSet;
+        private ToolStripMenuItem menuShop;
+        private ToolStripMenuItem menuProductList;
         private TabControl tabAccounts;
         private NotifyIcon notifyIcon1;
 
@@ -156,6 +164,8 @@ namespace NorsaTor
             this.menuOption = new ToolStripMenuItem();
             this.menuMainSet = new ToolStripMenuItem();
             this.menuEmailSet = new ToolStripMenuItem();
+            this.menuShop = new ToolStripMenuItem();
+            this.menuProductList = new ToolStripMenuItem();
             this.tabAccounts = new TabControl();
             this.notifyIcon1 = new NotifyIcon(this.components);
             this.menuStrip1.SuspendLayout();
@@ -163,7 +173,7 @@ namespace NorsaTor
             // 
             // menuStrip1
             // 
-            this.menuStrip1.Items.AddRange(new ToolStripItem[] { this.menuOption });
+            this.menuStrip1.Items.AddRange(new ToolStripItem[] { this.menuOption, this.menuShop });
             this.menuStrip1.Name = "menuStrip1";
             // 
             // menuOption
@@ -183,6 +193,18 @@ namespace NorsaTor
             this.menuEmailSet.Name = "menuEmailSet";
             this.menuEmailSet.Text = "邮件配置";
             this.menuEmailSet.Click += new EventHandler(this.menuEmailSet_Click);
+            // 
+            // menuShop
+            // 
+            this.menuShop.DropDownItems.AddRange(new ToolStripItem[] { this.menuProductList });
+            this.menuShop.Name = "menuShop";
+            this.menuShop.Text = "网店管理";
+            // 
+            // menuProductList
+            // 
+            this.menuProductList.Name = "menuProductList";
+            this.menuProductList.Text = "宝贝管理";
+            this.menuProductList.Click += new EventHandler(this.menuProductList_Click);
             // 
             // tabAccounts
             // 

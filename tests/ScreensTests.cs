@@ -18,9 +18,11 @@ namespace NorsaTor.Tests
         [Fact]
         public void ProductScreenAddsEditsAndDeletesProductsAndRefusesOneWithoutATitle()
         {
+            AddAccount("10002", 2);
             int id = AddAccount("10001", 2);
             UC_AccountMain panel = OpenPanel(id);
-            Find<Button>(panel, "btnProductList").PerformClick();
+            ((TabControl)panel.Parent.Parent).SelectedTab = (TabPage)panel.Parent;
+            ((ToolStripMenuItem)Main.MainMenuStrip.Items["menuShop"]).DropDownItems["menuProductList"].PerformClick();
             Form_BaoBeiList list = Opened<Form_BaoBeiList>();
             Find<TextBox>(list, "txtProductName").Text = "点卡";
             Find<Button>(list, "btnSave").PerformClick();
@@ -37,6 +39,7 @@ namespace NorsaTor.Tests
             Assert.False(product.IsVirtual);
             Main.Dispose();
             panel = OpenPanel(id);
+            ((TabControl)panel.Parent.Parent).SelectedTab = (TabPage)panel.Parent;
             Assert.Equal("1", Find<Label>(panel, "lblProductsCount").Text);
 
             Find<Button>(panel, "btnProductList").PerformClick();

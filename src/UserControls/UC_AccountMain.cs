@@ -573,7 +573,7 @@ namespace NorsaTor.UserControls {
             fEmailSet.Show();
         }
 
-        void btnProductList_Click(object sender, EventArgs e) {
+        public void btnProductList_Click(object sender, EventArgs e) {
             Forms.Form_BaoBeiList fBBList = new Forms.Form_BaoBeiList(Account);
             //将窗口置于程序顶层
             if (this.ParentForm.TopMost) {
