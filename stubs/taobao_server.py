@@ -5,7 +5,8 @@ session, and changes the trades as the calls ask, answering in the XML the progr
   python3 stubs/taobao_server.py DATA.json [PORT]      (port 8091: the settings TApi and TLogin)
 DATA.json: {"apps": [{"app_key", "app_secret"}], "sellers": [{"nick", "password", "session"}],
             "trades": [{"tid", "seller_nick", "buyer_nick", "status", "created", "buyer_email",
-                        "buyer_alipay_no", "buyer_message", "seller_rate", "orders": [{"title", "num"}]}]}
+                        "buyer_alipay_no", "buyer_message", "seller_rate", "orders": [{"title", "num"}],
+                        "refuse_shipping": a shipment the server answers with is_success false}]}
 """
 import hashlib
 import sys
@@ -71,6 +72,8 @@ class Taobao:
             return error(15, "Remote service error", "isv.trade-not-exist", "交易不存在")
         if trade["status"] != "WAIT_SELLER_SEND_GOODS":
             return error(15, "Remote service error", "isv.logistics-send-error", "交易状态不允许发货")
+        if trade.get("refuse_shipping"):
+            return to_xml(name, {"shipping": {"is_success": False}})
         trade["status"] = "WAIT_BUYER_CONFIRM_GOODS"
         trade["shipping"] = {"out_sid": p.get("out_sid"), "company_code": p.get("company_code")}
         self.data.save()

@@ -30,7 +30,7 @@ namespace NorsaTor.Tests
 
         void StartTaobao(params string[] trades)
         {
-            data = WriteData("taobao.json", ("{\"apps\": [{\"app_key\": \"key1\", \"app_secret\": \"secret1\"}], \"sellers\": [{\"nick\": \"seller1\", \"password\": \"pw1\", \"session\": \"sess1\"}], \"trades\": ["
+            data = WriteData("taobao.json", ("{\"apps\": [{\"app_key\": \"key1\", \"app_secret\": \"secret1\"}], \"sellers\": [{\"nick\": \"seller1\", \"password\": \"pw1\", \"session\": \"sess1\"}, {\"nick\": \"seller3\", \"password\": \"pw1\", \"session\": \"sess3\"}], \"trades\": ["
                 + string.Join(",", trades) + "]}").Replace("seller1", seller));
             StartServer(8091, "taobao_server.py", data);
             chat = Path.Combine(Dir, "chat.jsonl");
@@ -135,6 +135,77 @@ namespace NorsaTor.Tests
             Assert.All(mails, m => Assert.Equal("me@example.com", m.CcAddresses[0].Address));
             Assert.Contains(used[0].CardNo, mails.Single(m => m.ToAddresses[0].Address == "a@example.com").MessageParts[0].BodyData);
             Assert.Equal(3, Convert.ToInt32(DbHelper.ExecuteScalar("SELECT COUNT(*) FROM EmailInform WHERE Status=1")));
+        }
+
+        [Fact]
+        public void DeliveryGoesOnPastARefusedShipmentAndReadsThePageThatShippingMovedUp()
+        {
+            int id = AddAccount("seller1", 1);
+            AddProduct(id, "虚拟卡", true, 0);
+            Account account = LoadAccount(id);
+            account.ChatToolDelivery = false;
+            account.ScanUnDeliveryOrderCycle = 600;
+            account.Save();
+            // page 1: a shipment the server refuses, a good trade and eight unknown titles; page 2: one more good trade
+            StartTaobao(new[] { Trade(3001, "buyerA", "WAIT_SELLER_SEND_GOODS", Order("虚拟卡", 1), ", \"refuse_shipping\": true"),
+                                Trade(3002, "buyerB", "WAIT_SELLER_SEND_GOODS", Order("虚拟卡", 1)) }
+                .Concat(Enumerable.Range(3003, 8).Select(t => Trade(t, "buyerC", "WAIT_SELLER_SEND_GOODS", Order("没有的宝贝", 1))))
+                .Concat(new[] { Trade(3011, "buyerD", "WAIT_SELLER_SEND_GOODS", Order("虚拟卡", 1)) }).ToArray());
+            UC_AccountMain panel = LoggedInPanel(id);
+            Find<Button>(panel, "btnAutoSend").PerformClick();
+            Assert.True(Pump(() => Logs(id).Count(l => l.StartsWith("发货成功")) == 2, 60000), string.Join("\n", Logs(id)));
+            Find<Button>(panel, "btnAutoSend").PerformClick();
+            Assert.Contains(Logs(id), l => l.StartsWith("发货失败："));
+            Assert.Contains("buyerD", Logs(id).Last(l => l.StartsWith("发货成功")));
+        }
+
+        [Fact]
+        public void ALoginUnderAnotherNameIsNotKeptAndLogoutTurnsDeliveryAndRatingOff()
+        {
+            int id = AddAccount("seller1", 1);
+            AddProduct(id, "虚拟卡", true, 0);
+            Account account = LoadAccount(id);
+            account.AutoDelivery = true;
+            account.EvaluateType = 1;
+            account.ScanUnDeliveryOrderCycle = 600;
+            account.Save();
+            StartTaobao();
+            UC_AccountMain panel = OpenPanel(id);
+            string nick = "seller3";
+            CloseForms.Clear();
+            System.Windows.Forms.Timer typist = new System.Windows.Forms.Timer() { Interval = 100 };
+            typist.Tick += (s, e) =>
+            {
+                Form_Login login = Application.OpenForms.OfType<Form_Login>().FirstOrDefault(f => f.Modal && f.DialogResult == DialogResult.None);
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.Contains("MessageBox"));
+                if (login != null)
+                {
+                    Find<TextBox>(login, "txtNick").Text = nick;
+                    Find<TextBox>(login, "txtPassword").Text = "pw1";
+                    Find<Button>(login, "btnLogin").PerformClick();
+                }
+                else if (box != null)
+                {
+                    box.DialogResult = DialogResult.Cancel;
+                    box.Close();
+                }
+            };
+            typist.Start();
+            Find<Button>(panel, "btnLogin").PerformClick();
+            Assert.Null(panel._LoginParams);
+            Assert.Equal("登录", Find<Button>(panel, "btnLogin").Text);
+
+            nick = "seller1";
+            Find<Button>(panel, "btnLogin").PerformClick();
+            typist.Dispose();
+            Assert.Equal("sess1", panel._LoginParams.SessionKey);
+            Assert.Equal(new[] { "True", "关闭自动发货" }, new[] { Find<Button>(panel, "btnAutoSend").Tag, Find<Button>(panel, "btnAutoSend").Text });
+            Find<Button>(panel, "btnAutoEvaluate").PerformClick();
+            Assert.Equal("True", Find<Button>(panel, "btnAutoEvaluate").Tag);
+
+            Find<Button>(panel, "btnLogin").PerformClick();
+            Assert.Equal(new[] { "False", "False" }, new[] { Find<Button>(panel, "btnAutoSend").Tag, Find<Button>(panel, "btnAutoEvaluate").Tag });
+            Assert.Null(typeof(UC_AccountMain).GetField("timerEnvalute", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel));
         }
 
         [Fact]

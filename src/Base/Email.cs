@@ -88,7 +88,7 @@ namespace NorsaTor.Base
                 }
                 if (Cards.Count > BuyCount)
                 {
-                    for (int i = BuyCount; i < Cards.Count; i++)
+                    for (int i = Cards.Count - 1; i >= BuyCount; i--)
                     {
                         Cards.RemoveAt(i);
                     }

@@ -58,10 +58,16 @@ namespace NorsaTor.Forms
             #region 开机启动
 
             // The Run key lives under HKEY_LOCAL_MACHINE, so opening it writable or creating it
-            // may need elevated rights.
+            // may need elevated rights. Without them the open throws and the key is left null, so
+            // the create below is tried and its failure reported.
             RegistryKey LocalMachine = Registry.LocalMachine;
 
-            RegistryKey R_local = LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);  // 可写方式打开。
+            RegistryKey R_local = null;
+            try
+            {
+                R_local = LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);  // 可写方式打开。
+            }
+            catch { }
             if (R_local == null)
             {
                 try

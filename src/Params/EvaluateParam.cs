@@ -20,18 +20,15 @@ namespace NorsaTor.Params
 
         public static EvaluateParam GetInstance(int AccountId)
         {
-            // The id is checked again inside the lock, so two callers racing on a new id still end
+            // Every read and add is made inside the lock, so two callers racing on a new id still end
             // up with a single instance.
-            if (!_evaluateParam.ContainsKey(AccountId))
+            lock (_lock)
             {
-                lock (_lock)
-                {
-                    if (!_evaluateParam.ContainsKey(AccountId))
-                        _evaluateParam.Add(AccountId, new EvaluateParam());
-                }
+                if (!_evaluateParam.ContainsKey(AccountId))
+                    _evaluateParam.Add(AccountId, new EvaluateParam());
+                // The instance for an id is never removed, so it lives as long as the process.
+                return _evaluateParam[AccountId];
             }
-            // The instance for an id is never removed, so it lives as long as the process.
-            return _evaluateParam[AccountId];
         }
 
         public LoginParams _LoginParams { get; set; }

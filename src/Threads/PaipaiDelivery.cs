@@ -56,7 +56,7 @@ namespace NorsaTor.Threads
             else
             {
                 DateTime endTime = (DateTime.Now).AddMinutes(-account.ScanUnDeliveryOrder_SecondMore_Minute);
-                parameter.Add("timeBegin", endTime.ToString("yyyy-MM-dd 00:00:00"));
+                parameter.Add("timeBegin", endTime.ToString("yyyy-MM-dd HH:mm:ss"));
             }
             parameter.Add("dealState","DS_WAIT_SELLER_DELIVERY");
             parameter.Add("timeType", "PAY");

@@ -85,8 +85,10 @@ namespace NorsaTor.Threads
 
             // Pages are requested from 1 upward until has_next is not "true".
             long PageIndex = 1;
+            bool Shipped;
             do
             {
+                Shipped = false;
                 request1.PageNo = PageIndex;
                 try
                 {
@@ -337,6 +339,7 @@ namespace NorsaTor.Threads
                                 // if the order is deliveried.
                                 if (IsSuccess)
                                 {
+                                    Shipped = true;
                                     // write the success log.
                                     AppendLog(string.Format("发货成功！买家：{0}；订单编号：{1}；宝贝：{2}", Buyer_Nick, OrderNo,product.ProductName), null);
 
@@ -419,6 +422,7 @@ namespace NorsaTor.Threads
                                         catch (Exception err)
                                         {
                                             Log.WriteLog(err, "");
+                                            AppendLog("邮件发货失败！提示信息：" + err.Message, string.Format("订单编号：{0}", OrderNo));
                                         }
                                     }
 
@@ -427,12 +431,13 @@ namespace NorsaTor.Threads
                                 else // send delivery failed.
                                 {
                                     // On failure the response is read for sub_msg, sub_code, msg
-                                    // and code to build the logged error text.
+                                    // and code to build the logged error text; a reply that only
+                                    // says is_success false has none of them, and they stay empty.
                                     var ErrorResponse = response2_doc.Element("error_response");
-                                    string ResponseError = ErrorResponse.Element("sub_msg").Value
-                                                            + ";sub_code" + ErrorResponse.Element("sub_code").Value
-                                                            + ";msg:" + ErrorResponse.Element("msg").Value
-                                                            + ";code:" + ErrorResponse.Element("code").Value;
+                                    string ResponseError = ErrorResponse?.Element("sub_msg")?.Value
+                                                            + ";sub_code" + ErrorResponse?.Element("sub_code")?.Value
+                                                            + ";msg:" + ErrorResponse?.Element("msg")?.Value
+                                                            + ";code:" + ErrorResponse?.Element("code")?.Value;
                                     AppendLog("发货失败："+ResponseError, string.Format("宝贝：{0}；订单号：{1}；买家：{2}", product.ProductName, OrderNo, Buyer_Nick));
                                 }
 
@@ -447,8 +452,10 @@ namespace NorsaTor.Threads
                 }
 
                 // has_next is read from the last parsed page, so the loop condition always refers
-                // to the page just handled.
-                PageIndex += 1;
+                // to the page just handled. Shipped trades leave the list and move the later ones
+                // up, so a page that shipped any is read again rather than passed.
+                if (!Shipped)
+                    PageIndex += 1;
                 // has_next=true end 
             } while (doc.Element("trades_sold_get_response").Element("has_next").Value.ToLower() == "true");
 

@@ -332,17 +332,19 @@ namespace NorsaTor.UserControls {
                     if (this.ParentForm.TopMost) {
                         fLogin.TopMost = true;
                     }
-                    if (fLogin.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
-                        // _LoginParams is stored before the name check, so it already holds the
-                        // new login even when the name does not match.
-                        _LoginParams = fLogin._LoginParams;
-                        if (Account.AccountName != _LoginParams.UserNick) {
+                    bool rLoginOK = fLogin.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+                    fLogin.Dispose();
+                    if (rLoginOK) {
+                        // _LoginParams is stored only after the name check, so a login under
+                        // another name is never kept.
+                        if (Account.AccountName != fLogin._LoginParams.UserNick) {
                             if (DialogResult.OK == MessageBox.Show(string.Format("操作失败！您应该使用“{0}”登录本窗口！\r\n\r\n点击“确定”重新登录，点击“取消”退出本窗口", Account.AccountName), "登录帐号不正确", MessageBoxButtons.OKCancel, MessageBoxIcon.Error)) {
                                 continue;
                             } else {
                                 return;
                             }
                         }
+                        _LoginParams = fLogin._LoginParams;
                         #region 登录成功后的设置
                         lblLoginStatus.Text = "已登录";
                         lblLoginStatus.ForeColor = System.Drawing.Color.Blue;
@@ -353,6 +355,9 @@ namespace NorsaTor.UserControls {
                         #endregion
                         //判断用户上一次是否开启了程序，如果没有开启，就不用再次开启自动发货功能
                         if (Account.AutoDelivery) {
+                            btnAutoSend.Tag = "True";
+                            btnAutoSend.Text = "关闭自动发货";
+                            btnAutoSend.ForeColor = System.Drawing.Color.Blue;
                             this.CheckAndDeliveryOrders();
                         }
                     } else {
@@ -367,9 +372,16 @@ namespace NorsaTor.UserControls {
                 btnLogin.Text = "登录";
                 ShowTip(5000, "提示", string.Format("{0}帐户：“{1}”已退出登录", Account.AccountType == 1 ? "淘宝" : "拍拍", Account.AccountName), ToolTipIcon.Info);
                 AppendLog(string.Format("帐号：“{0}”退出", Account.AccountName), Account.AccountName);
-                // Logging out stops only automatic delivery. Automatic evaluation and its timer
-                // are left as they are.
+                // Logging out stops automatic delivery and automatic evaluation, and both buttons
+                // show them off again.
                 StopDeliveryOrders();
+                btnAutoSend.Tag = "False";
+                btnAutoSend.Text = "开启自动发货";
+                btnAutoSend.ForeColor = System.Drawing.Color.Red;
+                StopEvalOrders();
+                btnAutoEvaluate.Tag = "False";
+                btnAutoEvaluate.Text = "开启自动评价";
+                btnAutoEvaluate.ForeColor = System.Drawing.Color.Red;
                 groupBox_Delivery.Enabled = false;
             } else {
                 MessageBox.Show("错误！", "快发自动发货系统", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -640,11 +652,11 @@ namespace NorsaTor.UserControls {
                         FilterParam4=""
                     }
              };
-            // The result is the row count of the first page of 100, so it never exceeds 100. A
-            // null table counts as 0.
+            // The result is the total count of the account's products, not only those of the
+            // first page of 100. A null table counts as 0.
             System.Data.DataTable dtNumProducts = rProduct.GetList(rFilter, null, 1, 100, out rCount);
             if (dtNumProducts != null) {
-                return dtNumProducts.Rows.Count;
+                return rCount;
             }
             return 0;
         }
