@@ -135,7 +135,7 @@ namespace NorsaTor.Threads
                 }
 
                 // get the trades count.
-                int trates_count = 0;
+                int trades_count = 0;
                 try
                 {
                     if (doc.Element("trades_sold_get_response") != null)
@@ -144,11 +144,11 @@ namespace NorsaTor.Threads
                         {
                             if (doc.Element("trades_sold_get_response").Element("trades").Elements("trade") != null)
                             {
-                                trates_count = doc.Element("trades_sold_get_response").Element("trades").Elements("trade").Count();
+                                trades_count = doc.Element("trades_sold_get_response").Element("trades").Elements("trade").Count();
                             }
                             else
                             {
-                                trates_count = 0;
+                                trades_count = 0;
                             }
                         }
                     }
@@ -159,9 +159,9 @@ namespace NorsaTor.Threads
                     break;
                 }
 
-                AppendLog(string.Format("检测到{0}个未发货订单！", trates_count), null);
+                AppendLog(string.Format("检测到{0}个未发货订单！", trades_count), null);
                 // An empty page returns at once, without reaching the has_next check.
-                if (trates_count == 0)
+                if (trades_count == 0)
                     return;
 
                 // get the trades.
