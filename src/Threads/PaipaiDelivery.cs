@@ -50,13 +50,13 @@ namespace NorsaTor.Threads
             // minutes. Both values are set per account.
             if (dp.IsFirst) 
             {
-                DateTime endTime = (DateTime.Now).AddDays(-account.ScanUnDeliveryOrder_First_Days);
-                parameter.Add("timeBegin", endTime.ToString("yyyy-MM-dd 00:00:00"));
+                DateTime beginTime = DateTime.Now.AddDays(-account.ScanUnDeliveryOrder_First_Days);
+                parameter.Add("timeBegin", beginTime.ToString("yyyy-MM-dd 00:00:00"));
             } 
             else
             {
-                DateTime endTime = (DateTime.Now).AddMinutes(-account.ScanUnDeliveryOrder_SecondMore_Minute);
-                parameter.Add("timeBegin", endTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                DateTime beginTime = DateTime.Now.AddMinutes(-account.ScanUnDeliveryOrder_SecondMore_Minute);
+                parameter.Add("timeBegin", beginTime.ToString("yyyy-MM-dd HH:mm:ss"));
             }
             parameter.Add("dealState","DS_WAIT_SELLER_DELIVERY");
             parameter.Add("timeType", "PAY");
@@ -153,7 +153,7 @@ namespace NorsaTor.Threads
 
                             // Orders already recorded as abnormal are skipped before any pause or
                             // stock lookup.
-                            if (!dp.AbnormalOrders.Exists(p => p.OrderNo == OrderNo.ToString()))
+                            if (!dp.AbnormalOrders.Exists(p => p.OrderNo == OrderNo))
                             {
                                 // Waits three seconds before each order that is actually
                                 // processed, which spaces out the calls made to the marketplace.
@@ -174,32 +174,32 @@ namespace NorsaTor.Threads
                                     String suMsg = String.Format("已跳过订单：{0}！订单包含{1}件商品！", OrderNo, itemListCount);
                                     AppendLog(suMsg, "订单编号：" + OrderNo);
                                     ShowTip(5000, "已跳过订单", suMsg, ToolTipIcon.Warning);
-                                    this.dp.AbnormalOrders.Add(new Order() { OrderNo = OrderNo.ToString(), Buyer_Nick = Buyer, ProductFullName = "[多件商品]", Remark = suMsg });
+                                    this.dp.AbnormalOrders.Add(new Order() { OrderNo = OrderNo, Buyer_Nick = Buyer, ProductFullName = "[多件商品]", Remark = suMsg });
                                     continue;
                                 }
 
                                 productName = trade.Element("itemListNew").Element("itemInfo").Element("itemName").Value.Trim();
 
-                                PRIDEZO.Entity.Product p_temp = new PRIDEZO.Entity.Product();
+                                PRIDEZO.Entity.Product product = new PRIDEZO.Entity.Product();
                                 // The listing title, trimmed, must match a local product's full
                                 // name for this account exactly. Otherwise the order is skipped.
-                                if (!p_temp.LoadByProductFullName(this.account.Id, productName))
+                                if (!product.LoadByProductFullName(this.account.Id, productName))
                                 {
                                     string em = string.Format("已跳过订单，库存中无此宝贝！名称：{0}；买家：{2}；订单编号：{1}",
                                         productName, OrderNo, Buyer);
                                     AppendLog(em, null);
-                                    this.dp.AbnormalOrders.Add(new Order() { OrderNo = OrderNo.ToString(), Buyer_Nick = Buyer, ProductFullName = productName, Remark = em });
+                                    this.dp.AbnormalOrders.Add(new Order() { OrderNo = OrderNo, Buyer_Nick = Buyer, ProductFullName = productName, Remark = em });
                                     continue;
                                 }
 
                                 int countOfQuantity = trade.Element("itemListNew").Element("itemInfo").Element("itemDealCount").Value.ToInt();
                                 // An order whose quantity is above the product's MaxBuyLimit is
                                 // skipped, not partly filled.
-                                if (countOfQuantity > p_temp.MaxBuyLimit)
+                                if (countOfQuantity > product.MaxBuyLimit)
                                 {
                                     string em = string.Format("已跳过订单，超过购买数量上限，宝贝：{0}；买家：{2}；订单编号：{1}；", productName, OrderNo, Buyer);
-                                    AppendLog(em, String.Format("购买数量：{0}；本地设置上限：{1}", countOfQuantity, p_temp.MaxBuyLimit));
-                                    this.dp.AbnormalOrders.Add(new Order() { OrderNo = OrderNo.ToString(), Buyer_Nick = Buyer, ProductFullName = productName, Remark = em });
+                                    AppendLog(em, String.Format("购买数量：{0}；本地设置上限：{1}", countOfQuantity, product.MaxBuyLimit));
+                                    this.dp.AbnormalOrders.Add(new Order() { OrderNo = OrderNo, Buyer_Nick = Buyer, ProductFullName = productName, Remark = em });
                                     ShowTip(5000, "已跳过订单", em, ToolTipIcon.Warning);
                                     continue;
                                 }
@@ -209,22 +209,22 @@ namespace NorsaTor.Threads
                                 // are never shipped to.
                                 if (bl.Load(account.Id, Buyer))
                                 {
-                                    string m_ = String.Format("已跳过订单，买家在黑名单列表中！买家：{0}；名称：{1}；订单编号：{2}", Buyer, productName, OrderNo);
-                                    AppendLog(m_, null);
-                                    this.dp.AbnormalOrders.Add(new Order() { OrderNo = OrderNo.ToString(), Buyer_Nick = Buyer, ProductFullName = productName, Remark = m_ });
-                                    ShowTip(5000, "已跳过订单", m_, ToolTipIcon.Warning);
+                                    string em = String.Format("已跳过订单，买家在黑名单列表中！买家：{0}；名称：{1}；订单编号：{2}", Buyer, productName, OrderNo);
+                                    AppendLog(em, null);
+                                    this.dp.AbnormalOrders.Add(new Order() { OrderNo = OrderNo, Buyer_Nick = Buyer, ProductFullName = productName, Remark = em });
+                                    ShowTip(5000, "已跳过订单", em, ToolTipIcon.Warning);
                                     continue;
                                 }
 
-                                int cards_LeftEnoughForOutShop = 0;
+                                int totalUnUsedCount = 0;
                                 List<PRIDEZO.Entity.ChargeCard> cards = new List<PRIDEZO.Entity.ChargeCard>();
                                 // Fills cards with unused codes for the product and reports how
-                                // many are left in cards_LeftEnoughForOutShop. A false result ends
+                                // many are left in totalUnUsedCount. A false result ends
                                 // the entire scan, not only this order, so the remaining orders
                                 // wait for the next run.
-                                if (!new PRIDEZO.Entity.ChargeCard().GetTopUnUsedChargeCard(p_temp.Id, countOfQuantity, ref cards, ref cards_LeftEnoughForOutShop))
+                                if (!new PRIDEZO.Entity.ChargeCard().GetTopUnUsedChargeCard(product.Id, countOfQuantity, ref cards, ref totalUnUsedCount))
                                 {
-                                    String m = "备注发货失败，库存不足！宝贝名称：" + p_temp.ProductName;
+                                    String m = "备注发货失败，库存不足！宝贝名称：" + product.ProductName;
                                     AppendLog(m, null);
                                     ShowTip(5000, "快发提示- [www.deliverytool.example]", m, ToolTipIcon.Error);
                                     return;
@@ -242,7 +242,7 @@ namespace NorsaTor.Threads
                                 // Also ends the scan when fewer codes came back than were bought.
                                 if (cards.Count < countOfQuantity)
                                 {
-                                    String m = String.Format("备注发货失败，库存不足！买家拍下{0}件宝贝，库存只有{1}件！宝贝名称：{2}", countOfQuantity, cards.Count, p_temp.ProductName);
+                                    String m = String.Format("备注发货失败，库存不足！买家拍下{0}件宝贝，库存只有{1}件！宝贝名称：{2}", countOfQuantity, cards.Count, product.ProductName);
                                     AppendLog(m, null);
                                     ShowTip(5000, "快发提示- [www.deliverytool.example]", m, ToolTipIcon.Error);
                                     return;
@@ -260,9 +260,9 @@ namespace NorsaTor.Threads
                                 }
 
                                 //提醒本地库存卡密不多
-                                if (cards_LeftEnoughForOutShop < account.NoticeMinimumNumberOfInventory && account.InventoryNotice_Software)
+                                if (totalUnUsedCount < account.NoticeMinimumNumberOfInventory && account.InventoryNotice_Software)
                                 {
-                                    ShowTip(5000, "库存卡密已不多- [www.deliverytool.example]", String.Format("宝贝：{0} ；库存卡密已不足{1}件", p_temp.ProductName, cards_LeftEnoughForOutShop), ToolTipIcon.Error);
+                                    ShowTip(5000, "库存卡密已不多- [www.deliverytool.example]", String.Format("宝贝：{0} ；库存卡密已不足{1}件", product.ProductName, totalUnUsedCount), ToolTipIcon.Error);
                                 }
 
                                 var param = new Dictionary<String, String>();
@@ -272,7 +272,7 @@ namespace NorsaTor.Threads
                                 // a fixed carrier name and a random seven-digit tracking code in
                                 // the range 1000000 to 9999998, because Random.Next excludes its
                                 // upper bound.
-                                if (p_temp.IsVirtual)
+                                if (product.IsVirtual)
                                 {
                                     param.Add("logisticsName", "NO");
                                 }
@@ -337,7 +337,7 @@ namespace NorsaTor.Threads
                                 if (isSuccess)
                                 {
                                     String m = String.Format("发货成功{3}！买家：{0}；订单编号：{1}；宝贝：{2}",
-                                        Buyer, OrderNo, p_temp.ProductName, this.account.RemarkDelivery ? "，备注发货成功" : string.Empty);
+                                        Buyer, OrderNo, product.ProductName, this.account.RemarkDelivery ? "，备注发货成功" : string.Empty);
                                     AppendLog(m, null);
 
                                     if (this.account.RemarkDelivery)
@@ -402,8 +402,8 @@ namespace NorsaTor.Threads
                                                     {
                                                         recvList.Add(new PRIDEZO.Common.Inform.InformReceiver(recv, null));
                                                     }
-                                                    NorsaTor.Base.Email ee = new NorsaTor.Base.Email();
-                                                    ee.Send(recvList, dp, p_temp, OrderNo, countOfQuantity);
+                                                    NorsaTor.Base.Email email = new NorsaTor.Base.Email();
+                                                    email.Send(recvList, dp, product, OrderNo, countOfQuantity);
                                                     // After the email is sent, the loop moves to the
                                                     // next order, which skips the "no email" log below.
                                                     continue;
@@ -428,7 +428,7 @@ namespace NorsaTor.Threads
                                     // catch in Run.
                                     var resp = response2.Element("sellerConsignDealItem");
                                     String tips = resp.Element("errorMessage").Value + ";errorCode" + resp.Element("errorCode").Value;
-                                    String tips2 = String.Format("宝贝：{0}；订单号：{1}；买家：{2}", p_temp.ProductName, OrderNo, Buyer);
+                                    String tips2 = String.Format("宝贝：{0}；订单号：{1}；买家：{2}", product.ProductName, OrderNo, Buyer);
                                     AppendLog("发货失败，备注发货失败：" + tips, tips2);
                                     ShowTip(5000, "发货失败", tips + "\r\n" + tips2, ToolTipIcon.Error);
 
@@ -468,7 +468,7 @@ namespace NorsaTor.Threads
         private String GetBuyerEmailsFromXML(XElement trade)
         {
             String BuyersEmail = null;
-            String Receiver = null;
+            String BuyerRemark = null;
             String Receivers = null;
 
             try
@@ -478,15 +478,15 @@ namespace NorsaTor.Threads
 
                 try
                 {
-                    Receiver = trade.Element("buyerRemark").Value;
+                    BuyerRemark = trade.Element("buyerRemark").Value;
                 }
                 catch
                 {
-                    Receiver = String.Empty;
+                    BuyerRemark = String.Empty;
                 }
                 // With no buyer note, the address built from buyerUin is returned regardless of
                 // which email mode is enabled.
-                if (String.IsNullOrEmpty(Receiver))
+                if (String.IsNullOrEmpty(BuyerRemark))
                 {
                     if (String.IsNullOrEmpty(BuyersEmail))
                     {
@@ -496,7 +496,7 @@ namespace NorsaTor.Threads
                     return BuyersEmail;
                 }
 
-                List<String> EmailsFromText = EmailInform.GetEmailsFromText(Receiver);
+                List<String> EmailsFromText = EmailInform.GetEmailsFromText(BuyerRemark);
                 String ReceiversFromText = EmailsFromText.ToString<String>(";");
 
                 if (account.AccountEmailDelivery)
