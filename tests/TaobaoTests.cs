@@ -205,7 +205,7 @@ namespace NorsaTor.Tests
 
             Find<Button>(panel, "btnLogin").PerformClick();
             Assert.Equal(new[] { "False", "False" }, new[] { Find<Button>(panel, "btnAutoSend").Tag, Find<Button>(panel, "btnAutoEvaluate").Tag });
-            Assert.Null(typeof(UC_AccountMain).GetField("timerEnvalute", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel));
+            Assert.Null(typeof(UC_AccountMain).GetField("timerEvaluate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel));
         }
 
         [Fact]
@@ -308,7 +308,7 @@ namespace NorsaTor.Tests
             Find<Button>(panel, "btnAutoEvaluate").PerformClick();
             Assert.True(Pump(() => Logs(id).Count(l => l.StartsWith("检测到")) >= 3, 30000), string.Join("\n", Logs(id)));
             Find<Button>(panel, "btnAutoEvaluate").PerformClick();
-            Assert.Null(typeof(UC_AccountMain).GetField("timerEnvalute", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel));
+            Assert.Null(typeof(UC_AccountMain).GetField("timerEvaluate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel));
 
             string rated = File.ReadAllText(data);
             Assert.Equal(2, rated.Split(new[] { "\"result\": \"neutral\"" }, StringSplitOptions.None).Length - 1);

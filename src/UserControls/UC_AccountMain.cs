@@ -94,7 +94,7 @@ namespace NorsaTor.UserControls {
         /// <summary>
         /// 自动评价开关，如果不付款而导致交易关闭时，程序应当自行认为此开关失效。
         /// </summary>
-        bool rStopEnvaluteOrders;
+        bool rStopEvaluateOrders;
 
         /// <summary>
         /// These flags mark the first run after start-up. DeliverOrders and EvaluateOrders read
@@ -103,7 +103,7 @@ namespace NorsaTor.UserControls {
         bool rFirstDelivery = true;
         bool rFirstEvaluate = true;
         System.Windows.Forms.Timer timerDelivery;
-        System.Windows.Forms.Timer timerEnvalute;
+        System.Windows.Forms.Timer timerEvaluate;
 
         /// <summary>
         /// 加载界面控件的属性
@@ -252,28 +252,28 @@ namespace NorsaTor.UserControls {
 
         //自动评价部分
         void CheckAndEvaluateOrders() {
-            rStopEnvaluteOrders = false;
-            if (timerEnvalute == null) {
-                timerEnvalute = new System.Windows.Forms.Timer();
+            rStopEvaluateOrders = false;
+            if (timerEvaluate == null) {
+                timerEvaluate = new System.Windows.Forms.Timer();
             }
             //timer的时间单位为:毫秒 
-            timerEnvalute.Interval = Account.ScanUnEvaluateOrderCycle * 1000;
+            timerEvaluate.Interval = Account.ScanUnEvaluateOrderCycle * 1000;
             // Unlike the delivery timer, the handler is added here without being removed first.
-            timerEnvalute.Tick += new System.EventHandler(timerEnvalute_Tick);
-            timerEnvalute.Enabled = true;
-            timerEnvalute.Start();
+            timerEvaluate.Tick += new System.EventHandler(timerEvaluate_Tick);
+            timerEvaluate.Enabled = true;
+            timerEvaluate.Start();
             //启动线程
-            timerEnvalute_Tick(null, null);
+            timerEvaluate_Tick(null, null);
         }
-        void timerEnvalute_Tick(object sender, EventArgs e) {
-            if (rStopEnvaluteOrders) {
-                timerEnvalute.Enabled = false;
-                timerEnvalute.Stop();
+        void timerEvaluate_Tick(object sender, EventArgs e) {
+            if (rStopEvaluateOrders) {
+                timerEvaluate.Enabled = false;
+                timerEvaluate.Stop();
                 return;
             }
             //****可能要调整时间了
-            if (timerEnvalute.Interval != Account.ScanUnEvaluateOrderCycle * 1000) {
-                timerEnvalute.Interval = Account.ScanUnEvaluateOrderCycle * 1000;
+            if (timerEvaluate.Interval != Account.ScanUnEvaluateOrderCycle * 1000) {
+                timerEvaluate.Interval = Account.ScanUnEvaluateOrderCycle * 1000;
             }
             //启动线程
             System.Threading.Thread rt = new System.Threading.Thread(EvaluateOrders);
@@ -308,12 +308,12 @@ namespace NorsaTor.UserControls {
         void StopEvalOrders() {
             // Same pattern as StopDeliveryOrders: the flag is set first, then the timer is
             // stopped, disposed and cleared.
-            rStopEnvaluteOrders = true;
-            if (timerEnvalute == null) { return; }
-            timerEnvalute.Enabled = false;
-            timerEnvalute.Stop();
-            timerEnvalute.Dispose();
-            timerEnvalute = null;
+            rStopEvaluateOrders = true;
+            if (timerEvaluate == null) { return; }
+            timerEvaluate.Enabled = false;
+            timerEvaluate.Stop();
+            timerEvaluate.Dispose();
+            timerEvaluate = null;
         }
 
         #endregion
@@ -545,25 +545,25 @@ namespace NorsaTor.UserControls {
         int _lastNoticeMinimumNumberOfInventory;
 
         void txtNoticeMinimumNumberOfInventory_Enter(object sender, EventArgs e) {
-            int rCycle = 0;
-            if (!int.TryParse(txtNoticeMinimumNumberOfInventory.Text.Trim(), out rCycle)) {
+            int rNumber = 0;
+            if (!int.TryParse(txtNoticeMinimumNumberOfInventory.Text.Trim(), out rNumber)) {
                 return;
             }
-            _lastNoticeMinimumNumberOfInventory = rCycle;
+            _lastNoticeMinimumNumberOfInventory = rNumber;
         }
 
         void txtNoticeMinimumNumberOfInventory_Leave(object sender, EventArgs e) {
-            int rCycle = 0;
+            int rNumber = 0;
             // Valid range is 0–200. Rejected input keeps focus in the box and is not saved.
-            if (!int.TryParse(txtNoticeMinimumNumberOfInventory.Text.Trim(), out rCycle) || rCycle < 0 || rCycle > 200) {
+            if (!int.TryParse(txtNoticeMinimumNumberOfInventory.Text.Trim(), out rNumber) || rNumber < 0 || rNumber > 200) {
                 MessageBox.Show("“库存通知最小数量”输入不正确！它应当是一个介于 0 至 200 之间的数字", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 txtNoticeMinimumNumberOfInventory.Focus();
                 txtNoticeMinimumNumberOfInventory.SelectAll();
             } else {
-                if (rCycle != _lastNoticeMinimumNumberOfInventory) {
-                    Account.Update("NoticeMinimumNumberOfInventory", rCycle);
-                    _lastNoticeMinimumNumberOfInventory = rCycle;
-                    Account.NoticeMinimumNumberOfInventory = rCycle;
+                if (rNumber != _lastNoticeMinimumNumberOfInventory) {
+                    Account.Update("NoticeMinimumNumberOfInventory", rNumber);
+                    _lastNoticeMinimumNumberOfInventory = rNumber;
+                    Account.NoticeMinimumNumberOfInventory = rNumber;
                 }
             }
         }
