@@ -25,12 +25,12 @@ namespace NorsaTor.Forms
             #region 注册热键
             if (cbHotKey1.Checked)
             {
-                PRIDEZO.Common.HotKey.KeyModifiers co = (PRIDEZO.Common.HotKey.KeyModifiers)cbKey1_1.SelectedValue;
-                Keys Ke = (Keys)cbKey1_2.SelectedValue;
+                PRIDEZO.Common.HotKey.KeyModifiers modifiers = (PRIDEZO.Common.HotKey.KeyModifiers)cbKey1_1.SelectedValue;
+                Keys key = (Keys)cbKey1_2.SelectedValue;
                 // Unregister id 100 until the call returns false, capped at 50 tries, so no
                 // earlier registration of this id is left before registering the new combination.
                 for (int i = 0; _MainForm.UnRegisterHotKey(100) && i < 50; i++) ;
-                if (!_MainForm.RegisterHotKey(100, co, Ke))
+                if (!_MainForm.RegisterHotKey(100, modifiers, key))
                     MessageBox.Show("注册热键失败：" + cbKey1_1.Text + " + " + cbKey1_2.Text + " 。请检查是否有其它程序在使用该热键！", "注册热键失败", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             else
@@ -41,12 +41,12 @@ namespace NorsaTor.Forms
             }
             if (cbHotKey2.Checked)
             {
-                PRIDEZO.Common.HotKey.KeyModifiers co = (PRIDEZO.Common.HotKey.KeyModifiers)cbKey2_1.SelectedValue;
-                Keys Ke = (Keys)cbKey2_2.SelectedValue;
+                PRIDEZO.Common.HotKey.KeyModifiers modifiers = (PRIDEZO.Common.HotKey.KeyModifiers)cbKey2_1.SelectedValue;
+                Keys key = (Keys)cbKey2_2.SelectedValue;
                 // Id 101 is the hide-window hotkey and must stay distinct from 100. Old
                 // registrations are cleared the same way, capped at 50 tries.
                 for (int i = 0; _MainForm.UnRegisterHotKey(101) && i < 50; i++) ;
-                if (!_MainForm.RegisterHotKey(101, co, Ke))
+                if (!_MainForm.RegisterHotKey(101, modifiers, key))
                     MessageBox.Show("注册热键失败：" + cbKey2_1.Text + " + " + cbKey2_2.Text + " 。请检查是否有其它程序在使用该热键！", "注册热键失败", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             else
@@ -150,7 +150,7 @@ namespace NorsaTor.Forms
             cbHotKey1.Checked = Config.GetConfig("EnabledHotKey-ShowMainForm").ToLower() == "true";
             // If a stored key value is missing or not a number, the hotkey is shown as disabled
             // rather than bound to a guessed combination.
-            if (!int.TryParse(Config.GetConfig("HotKey-ShowMainForm-1").ToString(), out i))
+            if (!int.TryParse(Config.GetConfig("HotKey-ShowMainForm-1"), out i))
             {
                 cbHotKey1.Checked = false;
             }
@@ -158,7 +158,7 @@ namespace NorsaTor.Forms
             {
                 cbKey1_1.SelectedValue = (PRIDEZO.Common.HotKey.KeyModifiers)i;
             }
-            if (!int.TryParse(Config.GetConfig("HotKey-ShowMainForm-2").ToString().Trim(), out i))
+            if (!int.TryParse(Config.GetConfig("HotKey-ShowMainForm-2").Trim(), out i))
             {
                 cbHotKey1.Checked = false;
             }
@@ -168,7 +168,7 @@ namespace NorsaTor.Forms
             }
 
             cbHotKey2.Checked = Config.GetConfig("EnabledHotKey-HideMainForm").ToLower() == "true";
-            if (!int.TryParse(Config.GetConfig("HotKey-HideMainForm-1").ToString(), out i))
+            if (!int.TryParse(Config.GetConfig("HotKey-HideMainForm-1"), out i))
             {
                 cbHotKey2.Checked = false;
             }
@@ -176,7 +176,7 @@ namespace NorsaTor.Forms
             {
                 cbKey2_1.SelectedValue = (PRIDEZO.Common.HotKey.KeyModifiers)i;
             }
-            if (!int.TryParse(Config.GetConfig("HotKey-HideMainForm-2").ToString().Trim(), out i))
+            if (!int.TryParse(Config.GetConfig("HotKey-HideMainForm-2").Trim(), out i))
             {
                 cbHotKey2.Checked = false;
             }
