@@ -21,7 +21,7 @@ namespace NorsaTor.Tests
             Find<RadioButton>(panel, "rbEmptySend").Checked = true;
             Find<CheckBox>(panel, "cbSoftwareNoticeOfInventory").Checked = false;
             Find<TextBox>(panel, "txtScanUnDeliveryOrderCycle").Text = "45";
-            panel.GetType().GetMethod("txtScanUnDeliveryOrderCycle_Leave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(panel, new object[] { null, null });
+            panel.GetType().GetMethod("txtScanUnDeliveryOrderCycle_Validating", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(panel, new object[] { null, new System.ComponentModel.CancelEventArgs() });
             Main.Dispose();
 
             var again = OpenPanel(taobao);
@@ -38,7 +38,9 @@ namespace NorsaTor.Tests
             int id = AddAccount("seller1", 1);
             var panel = OpenPanel(id);
             Find<TextBox>(panel, "txtScanUnDeliveryOrderCycle").Text = "4";
-            panel.GetType().GetMethod("txtScanUnDeliveryOrderCycle_Leave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(panel, new object[] { null, null });
+            var cancel = new System.ComponentModel.CancelEventArgs();
+            panel.GetType().GetMethod("txtScanUnDeliveryOrderCycle_Validating", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(panel, new object[] { null, cancel });
+            Assert.True(cancel.Cancel);
             Assert.Contains(MessageBoxes, m => m.Contains("5 至 7200"));
             Assert.Equal(30, LoadAccount(id).ScanUnDeliveryOrderCycle);
         }

@@ -511,7 +511,7 @@ namespace NorsaTor.UserControls {
 
         #region 库存卡密配置信息事件
         /// <summary>
-        /// Holds the value at Enter, so Leave writes only when the number actually changed. If the
+        /// Holds the value at Enter, so Validating writes only when the number actually changed. If the
         /// text at Enter does not parse, the previous value is kept.
         /// </summary>
         int _lastScanUnDeliveryOrderCycle_Enter;
@@ -523,13 +523,13 @@ namespace NorsaTor.UserControls {
             _lastScanUnDeliveryOrderCycle_Enter = rCycle;
         }
 
-        void txtScanUnDeliveryOrderCycle_Leave(object sender, EventArgs e) {
+        void txtScanUnDeliveryOrderCycle_Validating(object sender, System.ComponentModel.CancelEventArgs e) {
             int rCycle = 0;
-            // Valid range is 5–7200 seconds. On bad input, focus returns to the box and the text
+            // Valid range is 5–7200 seconds. On bad input, focus stays in the box and the text
             // is selected, and nothing is saved.
             if (!int.TryParse(txtScanUnDeliveryOrderCycle.Text.Trim(), out rCycle) || rCycle < 5 || rCycle > 7200) {
                 MessageBox.Show("扫描未发货订单周期输入不正确！它应当是一个介于 5 至 7200 之间的数字", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                txtScanUnDeliveryOrderCycle.Focus();
+                e.Cancel = true;
                 txtScanUnDeliveryOrderCycle.SelectAll();
             } else {
                 // The database, the cached value and the in-memory account are all updated
@@ -552,12 +552,12 @@ namespace NorsaTor.UserControls {
             _lastNoticeMinimumNumberOfInventory = rNumber;
         }
 
-        void txtNoticeMinimumNumberOfInventory_Leave(object sender, EventArgs e) {
+        void txtNoticeMinimumNumberOfInventory_Validating(object sender, System.ComponentModel.CancelEventArgs e) {
             int rNumber = 0;
             // Valid range is 0–200. Rejected input keeps focus in the box and is not saved.
             if (!int.TryParse(txtNoticeMinimumNumberOfInventory.Text.Trim(), out rNumber) || rNumber < 0 || rNumber > 200) {
                 MessageBox.Show("“库存通知最小数量”输入不正确！它应当是一个介于 0 至 200 之间的数字", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                txtNoticeMinimumNumberOfInventory.Focus();
+                e.Cancel = true;
                 txtNoticeMinimumNumberOfInventory.SelectAll();
             } else {
                 if (rNumber != _lastNoticeMinimumNumberOfInventory) {
@@ -872,7 +872,7 @@ namespace NorsaTor.UserControls {
             this.txtScanUnDeliveryOrderCycle.TabIndex = 8;
             this.txtScanUnDeliveryOrderCycle.Text = "30";
             this.txtScanUnDeliveryOrderCycle.Enter += new System.EventHandler(this.txtScanUnDeliveryOrderCycle_Enter);
-            this.txtScanUnDeliveryOrderCycle.Leave += new System.EventHandler(this.txtScanUnDeliveryOrderCycle_Leave);
+            this.txtScanUnDeliveryOrderCycle.Validating += new System.ComponentModel.CancelEventHandler(this.txtScanUnDeliveryOrderCycle_Validating);
             // 
             // label3
             // 
@@ -955,7 +955,7 @@ namespace NorsaTor.UserControls {
             this.txtNoticeMinimumNumberOfInventory.Text = "3";
             this.txtNoticeMinimumNumberOfInventory.TextAlign = HorizontalAlignment.Center;
             this.txtNoticeMinimumNumberOfInventory.Enter += new System.EventHandler(this.txtNoticeMinimumNumberOfInventory_Enter);
-            this.txtNoticeMinimumNumberOfInventory.Leave += new System.EventHandler(this.txtNoticeMinimumNumberOfInventory_Leave);
+            this.txtNoticeMinimumNumberOfInventory.Validating += new System.ComponentModel.CancelEventHandler(this.txtNoticeMinimumNumberOfInventory_Validating);
             // 
             // btnChargeCardList
             // 
